@@ -17,27 +17,27 @@ namespace ValdaBex
 		public int Type;
 	}
 
+	public struct _COM : IDisposable
+	{
+		private Object _value;
+		public _COM(Object value)
+		{
+			_value = value;
+		}
+
+		public void Dispose()
+		{
+			if (_value != null && Marshal.IsComObject(_value))
+			{
+				Marshal.ReleaseComObject(_value);
+			}
+		}
+	}
+
 	class CollectRecipients
 	{
 		private const uint PR_EMS_AB_PROXY_ADDRESSES = 0x800F101E;
 		private const uint PR_SMTP_ADDRESS = 0x39FE001E;
-
-		public struct _COM : IDisposable
-		{
-			private Object _value;
-			public _COM(Object value)
-			{
-				_value = value;
-			}
-
-			public void Dispose()
-			{
-				if (_value != null)
-				{
-					Marshal.ReleaseComObject(_value);
-				}
-			}
-		}
 
 		public string GetHtmlSnippet()
 		{

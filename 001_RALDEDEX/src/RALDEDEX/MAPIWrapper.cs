@@ -16,6 +16,26 @@ namespace RALDEDEX
             Module1.MAPIInitialize(0);
         }
 
+        // saves the changes of a message (its MAPIOBJECT)
+        public unsafe void SaveMessage(object message)
+        {
+            IntPtr pUnknown = Marshal.GetIUnknownForObject(message);
+            try
+            {
+                Guid iid = Module1.IID_IMessage;
+                if (Marshal.QueryInterface(pUnknown, ref iid, out IntPtr pMessage) == 0)
+                {
+                    // IMessage::SaveChanges
+                    Module1.Check(((delegate* unmanaged[Stdcall]<IntPtr, uint, int>)(*(void***)pMessage)[4])(pMessage, Module1.KEEP_OPEN_READWRITE));
+                    Marshal.Release(pMessage);
+                }
+            }
+            finally
+            {
+                Marshal.Release(pUnknown);
+            }
+        }
+
         protected virtual void Dispose(bool dispose_all)
         {
             if (dispose_all != false)

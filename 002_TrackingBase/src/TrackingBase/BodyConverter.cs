@@ -32,7 +32,7 @@ namespace ValdaBex
                     }
                     else
                     {
-                        Marshal.ReleaseComObject(up);
+                        new _COM(up).Dispose();
                         up = null;
                     }
                 }

@@ -1,0 +1,17 @@
+using System.ComponentModel;
+using AddinExpress.MSO;
+
+namespace ValdaBex
+{
+	public class OutlookItemEventsClass1 : ADXOutlookItemEvents
+	{
+		public OutlookItemEventsClass1(ADXAddinModule module) : base(module)
+		{
+		}
+
+		public override void ProcessSend(CancelEventArgs e)
+		{
+			e.Cancel = ((IHarnessProcessorContainer)this.Module).HarnessProcessor.CancelOnItemSend(this.ItemObj);
+		}
+	}
+}
