@@ -21,9 +21,9 @@ namespace UninstallApp
             string[] arrPossibleUninstallGUIDs = {
                 "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\ValdaBex Outlook Add-in_is1",
                 "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\ValdaBex Background Tracker_is1" };
-            foreach (string sUninstallString in arrPossibleUninstallGUIDs)
+            foreach (string sUninstallKey in arrPossibleUninstallGUIDs)
             {
-                RegistryKey rkApp = Registry.LocalMachine.OpenSubKey(sUninstallString);
+                RegistryKey rkApp = Registry.LocalMachine.OpenSubKey(sUninstallKey);
                 if (rkApp != null)
                 {
                     string sUninstallCommand = rkApp.GetValue("UninstallString").ToString();

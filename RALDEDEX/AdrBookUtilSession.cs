@@ -10,13 +10,13 @@ namespace RALDEDEX
         public unsafe AdrBookUtil(object mapiSession)
         {
             pSessionUnknown = (IUnknown*)Marshal.GetIUnknownForObject(mapiSession);
-            Guid iid = Module1.IID_IMAPISession;
+            Guid iid = MAPI32.IID_IMAPISession;
             IMAPISession* session;
-            Module1.Check(((delegate* unmanaged[Stdcall]<IUnknown*, Guid*, IMAPISession**, int>)pSessionUnknown->lpVtbl[0])(pSessionUnknown, &iid, &session));
+            MAPI32.Check(((delegate* unmanaged[Stdcall]<IUnknown*, Guid*, IMAPISession**, int>)pSessionUnknown->lpVtbl[0])(pSessionUnknown, &iid, &session));
             pSession = session;
             IAddrBook* adrBook;
             // IMAPISession::OpenAddressBook
-            Module1.Check(((delegate* unmanaged[Stdcall]<IMAPISession*, IntPtr, Guid*, uint, IAddrBook**, int>)pSession->lpVtbl[6])(pSession, IntPtr.Zero, null, 0, &adrBook));
+            MAPI32.Check(((delegate* unmanaged[Stdcall]<IMAPISession*, IntPtr, Guid*, uint, IAddrBook**, int>)pSession->lpVtbl[6])(pSession, IntPtr.Zero, null, 0, &adrBook));
             pAdrBook = adrBook;
         }
 
@@ -30,28 +30,28 @@ namespace RALDEDEX
             SRowSet* pRows = null;
             try
             {
-                Guid iid = Module1.IID_IDistList;
-                Module1.Check(((delegate* unmanaged[Stdcall]<IUnknown*, Guid*, IDistList**, int>)pListUnknown->lpVtbl[0])(pListUnknown, &iid, &pList));
+                Guid iid = MAPI32.IID_IDistList;
+                MAPI32.Check(((delegate* unmanaged[Stdcall]<IUnknown*, Guid*, IDistList**, int>)pListUnknown->lpVtbl[0])(pListUnknown, &iid, &pList));
                 // IMAPIContainer::GetContentsTable
-                Module1.Check(((delegate* unmanaged[Stdcall]<IDistList*, uint, IMAPITable**, int>)pList->lpVtbl[14])(pList, 0, &pTable));
+                MAPI32.Check(((delegate* unmanaged[Stdcall]<IDistList*, uint, IMAPITable**, int>)pList->lpVtbl[14])(pList, 0, &pTable));
                 while (true)
                 {
                     // IMAPITable::QueryRows
-                    Module1.Check(((delegate* unmanaged[Stdcall]<IMAPITable*, int, uint, SRowSet**, int>)pTable->lpVtbl[19])(pTable, 50, 0, &pRows));
+                    MAPI32.Check(((delegate* unmanaged[Stdcall]<IMAPITable*, int, uint, SRowSet**, int>)pTable->lpVtbl[19])(pTable, 50, 0, &pRows));
                     if (pRows->cRows == 0)
                         break;
                     for (uint i = 0; i < pRows->cRows; i++)
                         AppendMember(result, &(&pRows->aRow)[i]);
-                    Module1.FreeProws(pRows);
+                    MAPI32.FreeProws(pRows);
                     pRows = null;
                 }
             }
             finally
             {
-                Module1.FreeProws(pRows);
-                Module1.Release(pTable);
-                Module1.Release(pList);
-                Module1.Release(pListUnknown);
+                MAPI32.FreeProws(pRows);
+                MAPI32.Release(pTable);
+                MAPI32.Release(pList);
+                MAPI32.Release(pListUnknown);
             }
             return result.ToString();
         }
@@ -63,9 +63,9 @@ namespace RALDEDEX
             for (uint i = 0; i < pRow->cValues; i++)
             {
                 SPropValue* pValue = &pRow->lpProps[i];
-                if (pValue->ulPropTag == Module1.PR_DISPLAY_NAME)
+                if (pValue->ulPropTag == MAPI32.PR_DISPLAY_NAME)
                     name = Marshal.PtrToStringAnsi(*(IntPtr*)&pValue->Value);
-                else if (pValue->ulPropTag == Module1.PR_ENTRYID)
+                else if (pValue->ulPropTag == MAPI32.PR_ENTRYID)
                     pEntryId = &pValue->Value;
             }
             if (pEntryId == null)
@@ -75,24 +75,24 @@ namespace RALDEDEX
             IUnknown* pMember = null;
             SPropValue* pSmtp = null;
             // IAddrBook::OpenEntry
-            Module1.Check(((delegate* unmanaged[Stdcall]<IAddrBook*, uint, byte*, Guid*, uint, uint*, IUnknown**, int>)pAdrBook->lpVtbl[14])(pAdrBook, pEntryId->cb, pEntryId->lpb, null, 0, &objType, &pMember));
+            MAPI32.Check(((delegate* unmanaged[Stdcall]<IAddrBook*, uint, byte*, Guid*, uint, uint*, IUnknown**, int>)pAdrBook->lpVtbl[14])(pAdrBook, pEntryId->cb, pEntryId->lpb, null, 0, &objType, &pMember));
             try
             {
-                if (Module1.HrGetOneProp(pMember, Module1.PR_SMTP_ADDRESS, &pSmtp) >= 0)
+                if (MAPI32.HrGetOneProp(pMember, MAPI32.PR_SMTP_ADDRESS, &pSmtp) >= 0)
                     result.Append(name).Append('\n').Append(Marshal.PtrToStringAnsi(*(IntPtr*)&pSmtp->Value)).Append('\n');
             }
             finally
             {
-                Module1.MAPIFreeBuffer(pSmtp);
-                Module1.Release(pMember);
+                MAPI32.MAPIFreeBuffer(pSmtp);
+                MAPI32.Release(pMember);
             }
         }
 
         private unsafe void AdrBookCleanup()
         {
-            Module1.Release(pAdrBook);
-            Module1.Release(pSession);
-            Module1.Release(pSessionUnknown);
+            MAPI32.Release(pAdrBook);
+            MAPI32.Release(pSession);
+            MAPI32.Release(pSessionUnknown);
             pAdrBook = null;
             pSession = null;
             pSessionUnknown = null;

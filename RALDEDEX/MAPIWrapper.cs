@@ -8,12 +8,12 @@ namespace RALDEDEX
     {
         private void MAPIUninitialize()
         {
-            Module1.MAPIUninitialize();
+            MAPI32.MAPIUninitialize();
         }
 
         public unsafe MAPIWrapper()
         {
-            Module1.MAPIInitialize(0);
+            MAPI32.MAPIInitialize(0);
         }
 
         // saves the changes of a message (its MAPIOBJECT)
@@ -22,11 +22,11 @@ namespace RALDEDEX
             IntPtr pUnknown = Marshal.GetIUnknownForObject(message);
             try
             {
-                Guid iid = Module1.IID_IMessage;
+                Guid iid = MAPI32.IID_IMessage;
                 if (Marshal.QueryInterface(pUnknown, ref iid, out IntPtr pMessage) == 0)
                 {
                     // IMessage::SaveChanges
-                    Module1.Check(((delegate* unmanaged[Stdcall]<IntPtr, uint, int>)(*(void***)pMessage)[4])(pMessage, Module1.KEEP_OPEN_READWRITE));
+                    MAPI32.Check(((delegate* unmanaged[Stdcall]<IntPtr, uint, int>)(*(void***)pMessage)[4])(pMessage, MAPI32.KEEP_OPEN_READWRITE));
                     Marshal.Release(pMessage);
                 }
             }

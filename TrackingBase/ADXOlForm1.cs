@@ -46,7 +46,7 @@ namespace ValdaBex
 			{
 				up.Value = collect.GetHtmlSnippet();
 			}
-			new BodyConverter(MailItem).InjectSnippedFromProperty();
+			new BodyConverter(MailItem).InjectSnippetFromProperty();
 			collect.RebuildAddresses(true);
 			return false;
 		}
@@ -65,13 +65,13 @@ namespace ValdaBex
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			AvailabilityManager.Instance.AvailablilityChanged += AvailabilityChanged;
+			AvailabilityManager.Instance.AvailabilityChanged += AvailabilityChanged;
 			((IHarnessProcessorContainer)AddinModule).HarnessProcessor.Register(this);
 		}
 
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
-			AvailabilityManager.Instance.AvailablilityChanged -= AvailabilityChanged;
+			AvailabilityManager.Instance.AvailabilityChanged -= AvailabilityChanged;
 			((IHarnessProcessorContainer)AddinModule).HarnessProcessor.Unregister(this);
 			base.OnFormClosed(e);
 		}

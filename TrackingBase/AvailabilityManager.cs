@@ -157,20 +157,20 @@ namespace ValdaBex
 
 		public  void RaiseAvailabilityChanged()
 		{
-			if (_AvailablilityChanged != null)
-				_AvailablilityChanged(this, new AvailabilityChangedEventArgs(IsAvailable));
+			if (_AvailabilityChanged != null)
+				_AvailabilityChanged(this, new AvailabilityChangedEventArgs(IsAvailable));
 		}
 
-		private event EventHandler<AvailabilityChangedEventArgs> _AvailablilityChanged;
-		public event EventHandler<AvailabilityChangedEventArgs> AvailablilityChanged
+		private event EventHandler<AvailabilityChangedEventArgs> _AvailabilityChanged;
+		public event EventHandler<AvailabilityChangedEventArgs> AvailabilityChanged
 		{
 			add
 			{
-				_AvailablilityChanged += value;
+				_AvailabilityChanged += value;
 			}
 			remove
 			{
-				_AvailablilityChanged -= value;
+				_AvailabilityChanged -= value;
 			}
 		}
 	}

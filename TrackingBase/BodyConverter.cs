@@ -72,7 +72,7 @@ namespace ValdaBex
                 return Encoding.ASCII;
             }
         }
-        public bool InjectSnippedFromProperty()
+        public bool InjectSnippetFromProperty()
         {
             const string Propname = "ValdaBex Html Snippet";
             string originalHtmlSnippet = null;

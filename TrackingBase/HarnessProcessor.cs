@@ -14,7 +14,7 @@ namespace ValdaBex
     {
         private const string ITEMID_PROPID = "addin item id";
 
-        private OutlookItemEventsClass1 itemEvents;
+        private OutlookItemEvents itemEvents;
         private ProcessSentItems itemsEvents;
         private List<IEmailFormArea> regEmailAreas = new List<IEmailFormArea>();
         static int idCount = 0;
@@ -137,7 +137,7 @@ namespace ValdaBex
 
         public void Initialize(ADXAddinModule module)
         {
-            itemEvents = new OutlookItemEventsClass1(module);
+            itemEvents = new OutlookItemEvents(module);
 
             itemsEvents = new ProcessSentItems(module);
             itemsEvents.ConnectTo(AddinExpress.MSO.ADXOlDefaultFolders.olFolderSentMail, true, false);

@@ -5,14 +5,14 @@ namespace ValdaBex
 {
 	public static class Logger
 	{
-		public static void Log(string type, string p)
+		public static void Log(string type, string message)
 		{
 			try
 			{
 				string logPath = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("windir"), "garvetix.log");
 				System.IO.File.AppendAllText(logPath,
 					"---------------" + type + "--------------------" + System.Environment.NewLine +
-					   DateTime.Now.ToString() + "-->" + p + System.Environment.NewLine);			
+					   DateTime.Now.ToString() + "-->" + message + System.Environment.NewLine);			
 			}
 			catch { }
 		}

@@ -106,7 +106,7 @@ namespace Tests
             var mail = new Outlook.MailItem(new Outlook.Application()) { HTMLBody = html };
             mail.UserProperties.Add(ProcessSentItems.USERPROPERTY_HTMLSNIPPET, Outlook.OlUserPropertyType.olText, false, null).Value = "<img src=\"http://t.example/1.gif\">";
 
-            new BodyConverter(mail).InjectSnippedFromProperty();
+            new BodyConverter(mail).InjectSnippetFromProperty();
             Assert.Equal(expected.Replace("S", "<img src=\"t.example/1.gif\">"), mail.HTMLBody);
             Assert.True(new BodyConverter(mail).RestoreHtmlBackup());
             Assert.Equal(html, mail.HTMLBody);

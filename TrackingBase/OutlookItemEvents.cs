@@ -3,9 +3,9 @@ using AddinExpress.MSO;
 
 namespace ValdaBex
 {
-	public class OutlookItemEventsClass1 : ADXOutlookItemEvents
+	public class OutlookItemEvents : ADXOutlookItemEvents
 	{
-		public OutlookItemEventsClass1(ADXAddinModule module) : base(module)
+		public OutlookItemEvents(ADXAddinModule module) : base(module)
 		{
 		}
 

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;  // needed for impirting DLL functions
 namespace RALDEDEX
 {
     // MAPI32.DLL's functions and the MAPI definitions that the address book code uses
-    static unsafe class Module1
+    static unsafe class MAPI32
     {
         public const uint PR_DISPLAY_NAME = 0x3001001E;
         public const uint PR_ENTRYID = 0x0FFF0102;
