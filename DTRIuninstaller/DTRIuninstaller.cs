@@ -58,8 +58,7 @@ namespace UninstallApp
                     break;
                 }
             }
-            int result = process.ExitCode;
-            return result;
+            return process.ExitCode;
         }
 
         

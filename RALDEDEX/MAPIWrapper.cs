@@ -1,5 +1,5 @@
 using System;
-using System.Runtime.InteropServices;  // needed for impirting DLL functions
+using System.Runtime.InteropServices;  // needed for importing DLL functions
 using System.Diagnostics;              // needed for error messages
 
 namespace RALDEDEX

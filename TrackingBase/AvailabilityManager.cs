@@ -140,7 +140,7 @@ namespace ValdaBex
 
 		private static byte[] GenerateKey(string userName, int keyLen)
 		{
-			byte[] resultB = new byte[keyLen] as byte[];
+			byte[] resultB = new byte[keyLen];
 			byte[] userNameB = Encoding.UTF8.GetBytes(userName);
 			int i = 0, j = 0;
 			while (i < keyLen)

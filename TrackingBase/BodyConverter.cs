@@ -26,7 +26,7 @@ namespace ValdaBex
                 for (i = 1; i <= ups.Count; i++)
                 {
                     up = ups.Item(i);
-                    if (up.Name == "ValdaBex Html Backup")
+                    if (up.Name == ProcessSentItems.USERPROPERTY_HTMLBACKUP)
                     {
                         break;
                     }
@@ -74,7 +74,7 @@ namespace ValdaBex
         }
         public bool InjectSnippetFromProperty()
         {
-            const string Propname = "ValdaBex Html Snippet";
+            const string Propname = ProcessSentItems.USERPROPERTY_HTMLSNIPPET;
             string originalHtmlSnippet = null;
 
             Outlook.UserProperties ups = mi.UserProperties;
@@ -177,10 +177,10 @@ namespace ValdaBex
                         insertPos += 6;
                 }
 
-                Outlook.UserProperty upbk = ups.Item("ValdaBex Html Backup");
+                Outlook.UserProperty upbk = ups.Item(ProcessSentItems.USERPROPERTY_HTMLBACKUP);
                 if (upbk == null)
                 {
-                    upbk = ups.Add("ValdaBex Html Backup",
+                    upbk = ups.Add(ProcessSentItems.USERPROPERTY_HTMLBACKUP,
                         Outlook.OlUserPropertyType.olText, false, Type.Missing);
                 }
 
@@ -189,17 +189,16 @@ namespace ValdaBex
                     upbk.Value = originalHtml;
                 }
 
-                upbk = ups.Item("ValdaBex Plain Text Backup");
+                upbk = ups.Item(ProcessSentItems.USERPROPERTY_TEXTBACKUP);
                 if (upbk == null)
                 {
-                    upbk = ups.Add("ValdaBex Plain Text Backup",
+                    upbk = ups.Add(ProcessSentItems.USERPROPERTY_TEXTBACKUP,
                         Outlook.OlUserPropertyType.olText, false, Type.Missing);
                 }
 
                 using (_COM comp4 = new _COM(upbk))
                 {
                     upbk.Value = MAPI.GetMAPIPropertyString(mi.MAPIOBJECT, MAPI.PR_BODY);
-                    var v= MAPI.GetMAPIPropertyString(mi.MAPIOBJECT, MAPI.PR_BODY);
                 }
 
                 new RALDEDEX.MAPIWrapper();
@@ -222,7 +221,7 @@ namespace ValdaBex
 		public bool CleanPlainTextFormat()
         {
 
-            const string Propname = "ValdaBex Plain Text Backup";
+            const string Propname = ProcessSentItems.USERPROPERTY_TEXTBACKUP;
 			string originalText = null;
             var userProps = mi.UserProperties;
 

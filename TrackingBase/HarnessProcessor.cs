@@ -85,8 +85,7 @@ namespace ValdaBex
                             {
                                 if (f.DoProcess)
                                 {
-                                    bool b = f.StartProcessing();
-                                    return b;
+                                    return f.StartProcessing();
                                 }
                                 else
                                 {

@@ -95,7 +95,7 @@ namespace ValdaBex
             GetMAPIPropertyByPtr(oMAPIObject, uiPropertyTag,
                 f =>
                 {
-                    ret=((IntPtr)f).ToInt32();
+                    ret=f.ToInt32();
                 });
             return ret;
         }

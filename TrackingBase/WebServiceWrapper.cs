@@ -25,7 +25,7 @@ namespace ValdaBex
 				httpReq.ContentType = "application/x-www-form-urlencoded";
 				byte[] bytes = enc.GetBytes(postData);
 
-				httpReq.ContentLength = (long)bytes.Length;
+				httpReq.ContentLength = bytes.Length;
 				Stream requestStream = httpReq.GetRequestStream();
 				requestStream.Write(bytes, 0, bytes.Length);
 				requestStream.Close();
